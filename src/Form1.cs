@@ -184,6 +184,7 @@ namespace BMX
 			this.chkAvecFeu.Name = "chkAvecFeu";
 			this.chkAvecFeu.TabIndex = 5;
 			this.chkAvecFeu.Text = "Afficher Feux";
+			this.chkAvecFeu.CheckedChanged += new System.EventHandler(this.chkAvecOuSans_CheckedChanged);
 			// 
 			// chkAvecSon
 			// 
@@ -191,6 +192,7 @@ namespace BMX
 			this.chkAvecSon.Name = "chkAvecSon";
 			this.chkAvecSon.TabIndex = 4;
 			this.chkAvecSon.Text = "Jouer Sons";
+			this.chkAvecSon.CheckedChanged += new System.EventHandler(this.chkAvecOuSans_CheckedChanged);
 			// 
 			// grbDelai
 			// 
