@@ -50,8 +50,9 @@ class Banc
 							Messages.Add(Champ<string>(f, "msgbox_text"));
 							f.Close();
 						}
-					if (Feux.Count == 0 || Feux[Feux.Count - 1].etat != Feu)
-						Feux.Add((Horloge.ElapsedMilliseconds, Feu));
+					var feu = Feu;
+					if (Feux.Count == 0 || Feux[Feux.Count - 1].etat != feu)
+						Feux.Add((Horloge.ElapsedMilliseconds, feu));
 					if (suivante < etapes.Length && etapes[suivante].quand())
 					{
 						var faire = etapes[suivante++].faire;
