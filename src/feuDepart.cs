@@ -29,8 +29,6 @@ namespace BMX
 		public feuDepart()
 		{
 			InitializeComponent();
-
-			g = CreateGraphics();
 		}
 
 		/// <summary>
@@ -71,6 +69,7 @@ namespace BMX
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
 		{
 			base.OnPaint(e);
+			g = e.Graphics;
 			// States are cumulative: ORANGE2 lights red and both oranges, and VERT lights all
 			// four.
 			switch (etat_feu)
@@ -104,35 +103,35 @@ namespace BMX
 		{
 			if (rougeAllume == true)
 			{
-				g.FillEllipse(new SolidBrush (Color.Red), 5, 5, 150, 150);
+				g.FillEllipse(Brushes.Red, 5, 5, 150, 150);
 			}
 			else
 			{
-				g.DrawEllipse(new System.Drawing.Pen(new SolidBrush(Color.Red), 1), 5, 5, 150, 150);
+				g.DrawEllipse(Pens.Red, 5, 5, 150, 150);
 			}
 			if (orange1Allume == true)
 			{
-				g.FillEllipse(new SolidBrush (Color.Orange), 5,158, 150, 150);
+				g.FillEllipse(Brushes.Orange, 5,158, 150, 150);
 			}
 			else
 			{
-				g.DrawEllipse(new System.Drawing.Pen(new SolidBrush(Color.Orange), 1), 5, 158, 150, 150);
+				g.DrawEllipse(Pens.Orange, 5, 158, 150, 150);
 			}
 			if (orange2Allume == true)
 			{
-				g.FillEllipse(new SolidBrush (Color.Orange), 5, 311, 150, 150);
+				g.FillEllipse(Brushes.Orange, 5, 311, 150, 150);
 			}
 			else
 			{
-				g.DrawEllipse(new System.Drawing.Pen(new SolidBrush(Color.Orange), 1), 5, 311, 150, 150);
+				g.DrawEllipse(Pens.Orange, 5, 311, 150, 150);
 			}
 			if (vertAllume == true)
 			{
-				g.FillEllipse(new SolidBrush (Color.Green), 5, 464, 150, 150);
+				g.FillEllipse(Brushes.Green, 5, 464, 150, 150);
 			}
 			else
 			{
-				g.DrawEllipse(new System.Drawing.Pen(new SolidBrush(Color.Green), 1), 5, 464, 150, 150);
+				g.DrawEllipse(Pens.Green, 5, 464, 150, 150);
 			}
 		}
 

@@ -132,6 +132,7 @@ public class Form1Tests
 		var lampes = new[] { Color.Red, Color.Orange, Color.Orange, Color.Green };
 		var etats = new[] { E.ETEINT, E.ROUGE, E.ORANGE1, E.ORANGE2, E.VERT, E.ETEINT };
 		var lues = new Color[etats.Length, 4];
+		var copiees = new Color[etats.Length, 4];
 		var etapes = etats.SelectMany((etat, i) => new (Func<bool>, Action)[]
 		{
 			(() => true, () => b.Controle<feuDepart>("feuDepart1").ChangeEtat(etat)),
@@ -139,19 +140,28 @@ public class Form1Tests
 			{
 				var feu = b.Controle<feuDepart>("feuDepart1");
 				feu.Update();
-				for (int l = 0; l < 4; l++)
-					using (var image = new Bitmap(1, 1))
-					using (var g = Graphics.FromImage(image))
-					{
-						g.CopyFromScreen(feu.PointToScreen(new Point(80, 80 + 153 * l)), Point.Empty, new Size(1, 1));
-						lues[i, l] = image.GetPixel(0, 0);
-					}
+				using (var copie = new Bitmap(feu.Width, feu.Height))
+				{
+					// A paint into a bitmap must draw the lamps too.
+					feu.DrawToBitmap(copie, new Rectangle(Point.Empty, feu.Size));
+					for (int l = 0; l < 4; l++)
+						using (var image = new Bitmap(1, 1))
+						using (var g = Graphics.FromImage(image))
+						{
+							g.CopyFromScreen(feu.PointToScreen(new Point(80, 80 + 153 * l)), Point.Empty, new Size(1, 1));
+							lues[i, l] = image.GetPixel(0, 0);
+							copiees[i, l] = copie.GetPixel(80, 80 + 153 * l);
+						}
+				}
 			}),
 		}).Concat(new[] { Fermer() }).ToArray();
 		b.Executer(etapes);
 		for (int i = 0; i < etats.Length; i++)
 			for (int l = 0; l < 4; l++)
+			{
 				Assert.True((l < (int)etats[i]) == (lues[i, l].ToArgb() == lampes[l].ToArgb()), $"{etats[i]}, lamp {l}: {lues[i, l]}");
+				Assert.True((l < (int)etats[i]) == (copiees[i, l].ToArgb() == lampes[l].ToArgb()), $"{etats[i]}, lamp {l} in a bitmap: {copiees[i, l]}");
+			}
 	}
 
 	[Fact]
