@@ -73,10 +73,8 @@ namespace BMX
 		{
 			// Highest thread priority and real-time process priority let the timers, the sound
 			// calls and key handling run ahead of other processes during a run.
-			Thread theThreadContext = Thread.CurrentThread;
-			theThreadContext.Priority = System.Threading.ThreadPriority.Highest ;
-			Process theProcess = Process.GetCurrentProcess();
-			theProcess.PriorityClass = ProcessPriorityClass.RealTime;
+			Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Highest ;
+			Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.RealTime;
 			//
 			// Requis pour la prise en charge du Concepteur Windows Forms
 			//
