@@ -22,9 +22,9 @@ namespace BMX
 			VERT
 		};
 		/// <summary>
-		/// Starts as ETEINT, the zero value, so all lamps show as outlines.
+		/// Starts as ETEINT, so all lamps show as outlines.
 		/// </summary>
-		private eEtatFEU etat_feu = new eEtatFEU();
+		private eEtatFEU etat_feu = eEtatFEU.ETEINT;
 		private Graphics g;
 		public feuDepart()
 		{
